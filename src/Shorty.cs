@@ -9,7 +9,7 @@ namespace IxraRen
 {
     public static class Shorty
     {
-        private const string Endpoint = "https://shortener.example/functions/v1/shorten";
+        private static readonly string Endpoint = Environment.GetEnvironmentVariable("SHORTY_ENDPOINT") ?? "https://shortener.example/functions/v1/shorten";
         private const string ErpKey = "YOUR_ERP_KEY";
 
         // HttpClient estático — reutilizado em toda a vida do processo (boa prática .NET)
